@@ -200,7 +200,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; set; } = Directory.CreateDirectory(
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LittleChef")).FullName;
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "LittleChef")).FullName;
 
         // The game is built for Android unless the host sets another platform.
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
