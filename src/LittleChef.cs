@@ -56,10 +56,9 @@ public class LittleChef : MonoBehaviour
         // Starts at 1 because index 0 holds "Dish:seconds", not an ingredient.
         for (int i = 1; i < subItems.Length; i++)
         {
-            // Membership is a substring test on the space-joined picks, so a pick such as
-            // "bread-1" also satisfies "bread". Picking the same item twice uses up a pick without
-            // adding a new match.
-            if (!(selectedIngredients.Contains(subItems[i])))
+            // A recipe ingredient counts only when a pick has exactly its name. Picking the same
+            // item twice uses up a pick without adding a new match.
+            if (Array.IndexOf(selectedIngredients.Split(' '), subItems[i]) < 0)
             {
                 win = false;
             }
@@ -95,10 +94,7 @@ public class LittleChef : MonoBehaviour
                 youLosAudioe.Play();
                 StartCoroutine(gameOverWiat());
             }
-
-            // This check runs in the same step as the timeout branch. If both hold, both lose or
-            // win coroutines can start.
-            if (remainingSelect <= 0)
+            else if (remainingSelect <= 0)
             {
                 if (checkWin())
                 {
@@ -370,9 +366,9 @@ public class LittleChef : MonoBehaviour
             if (imageButton[i].name == string.Empty)
             {
 
-                // The int overload excludes the upper bound, so the last ingredient in the list is
-                // never chosen as a filler.
-                int rand = UnityEngine.Random.Range(0, ingredients.Length - 1);
+                // The int overload excludes the upper bound, the list's length, so every ingredient,
+                // the last too, can be chosen as a filler.
+                int rand = UnityEngine.Random.Range(0, ingredients.Length);
                 imageButton[i].name = ingredients[rand];
                 imageButton[i].GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/gastronomy-set/png/" + ingredients[rand]);
             }

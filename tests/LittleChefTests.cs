@@ -177,4 +177,34 @@ public class LittleChefTests
         scene.Run(new StringReader("quit\nplay"));
         Assert.True(chef.play.activeSelf);
     }
+
+    [Fact]
+    public void Rules_of_a_round()
+    {
+        // A recipe ingredient counts only when a pick has exactly its name.
+        PlayRound(8);
+        chef.loadIngredientToTable(new GameObject("milk"));
+        chef.loadIngredientToTable(new GameObject("sugar"));
+        chef.loadIngredientToTable(new GameObject("steak"));
+        Engine.Pass(1.1);
+        Assert.True(chef.gameOver.activeSelf && chef.wrongIngredients.activeSelf);
+        Assert.False(chef.win.activeSelf);
+
+        // When the time runs out in the step that judges the last pick, only the time-out follows.
+        scene.Tap("retry");
+        scene.Tap("start");
+        chef.timer = 0.01f;
+        Pick("milk", "sugar", "tea");
+        Engine.Pass(1.1);
+        Assert.True(chef.gameOver.activeSelf && chef.timeUp.activeSelf);
+        Assert.False(chef.win.activeSelf);
+        Assert.Equal(8, SavedRecipe);
+
+        // Every ingredient of the list can be drawn as a filler, the last one too.
+        Assert.Contains("wrap", Enumerable.Range(0, 2000).SelectMany(_ =>
+        {
+            chef.shuffle();
+            return chef.imageButton.Select(image => image.name);
+        }));
+    }
 }
