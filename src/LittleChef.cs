@@ -24,10 +24,10 @@ public class LittleChef : MonoBehaviour
 
     string[] mainItem,subItems,ingredients;
 
-    int currentRecepie;
+    int currentRecipe;
 
     bool gameStart = false;
-    GameObject objj;
+    GameObject preview;
     bool retryGame;
 
     public Image[] imageButton;
@@ -45,7 +45,7 @@ public class LittleChef : MonoBehaviour
     public void winDisable()
     {
         win.SetActive(false);
-        dissablePlay(objj);
+        dissablePlay(preview);
     }
 
  
@@ -92,7 +92,7 @@ public class LittleChef : MonoBehaviour
                 timeUp.SetActive(true);
                 timerAudio.Stop();
                 youLosAudioe.Play();
-                StartCoroutine(gameOverWiat());
+                StartCoroutine(gameOverWait());
             }
             else if (remainingSelect <= 0)
             {
@@ -101,7 +101,7 @@ public class LittleChef : MonoBehaviour
                     gameStart = false;
                     timerAudio.Stop();
                     youWinAudio.Play();
-                    StartCoroutine(winWiat());
+                    StartCoroutine(winWait());
                 }
                 else
                 {
@@ -110,13 +110,13 @@ public class LittleChef : MonoBehaviour
                     wrongIngredients.SetActive(true);
                     timerAudio.Stop();
                     youLosAudioe.Play();
-                    StartCoroutine(gameOverWiat());
+                    StartCoroutine(gameOverWait());
                 }
             }
         }
     }
 
-    IEnumerator gameOverWiat()
+    IEnumerator gameOverWait()
     {
         // Blocks picks during the one-second pause before the result screen, so extra taps can't
         // reduce remainingSelect further.
@@ -132,7 +132,7 @@ public class LittleChef : MonoBehaviour
         particles.SetActive(true);
     }
 
-    IEnumerator winWiat()
+    IEnumerator winWait()
     {
         canSelect = false;
         yield return new WaitForSeconds(1);
@@ -150,7 +150,7 @@ public class LittleChef : MonoBehaviour
         selectedIngredients = string.Empty;
         gameStart = false;
         // The index advances before save(), so the next loadData() reads the following recipe.
-        currentRecepie = currentRecepie + 1;
+        currentRecipe = currentRecipe + 1;
         save();
         achieve.SetActive(false);
         win.SetActive(true);
@@ -183,7 +183,7 @@ public class LittleChef : MonoBehaviour
     public void loadChallenge(GameObject obj)
     {
         youWinAudio.Stop();
-        objj = obj;
+        preview = obj;
         loadData();
         // A retry keeps the already-built preview images and only reshuffles the buttons and
         // resets the timer.
@@ -264,7 +264,7 @@ public class LittleChef : MonoBehaviour
     {
         GameData data = new GameData();
 
-        data.currentRecipie = currentRecepie;
+        data.currentRecipie = currentRecipe;
         File.WriteAllText(Application.persistentDataPath + "/gameData.dat", JsonUtility.ToJson(data));
     }
 
@@ -285,19 +285,19 @@ public class LittleChef : MonoBehaviour
 
         if (data != null)
         {
-            currentRecepie = data.currentRecipie;
+            currentRecipe = data.currentRecipie;
             // A saved index past the end of the recipe list wraps back to the first recipe, so
             // finishing the last dish restarts the cycle.
-            if (currentRecepie >= data.recipies.Length)
+            if (currentRecipe >= data.recipies.Length)
             {
-                currentRecepie = 0;
+                currentRecipe = 0;
             }
             ingredients = data.ingredients;
             mainItem = data.recipies;
 
             // Recipes and ingredients come from the freshly deserialized GameData, so the field
             // initializers decide the content, not only the saved file.
-            subItems = mainItem[currentRecepie].Split(',');
+            subItems = mainItem[currentRecipe].Split(',');
         }
         else
         {
@@ -326,7 +326,7 @@ public class LittleChef : MonoBehaviour
         // The flag is read and cleared by loadChallenge through dissablePlay, so the preview isn't
         // rebuilt.
         retryGame = true;
-        dissablePlay(objj);
+        dissablePlay(preview);
     }
 
     public void shuffle()
