@@ -166,7 +166,7 @@ public class LittleChef : MonoBehaviour
             remainingSelect--;
             // Cloning the table brings along its children, which are destroyed right after so only
             // the bare image remains.
-            GameObject tableImage = Instantiate(table) as GameObject;
+            GameObject tableImage = Instantiate(table);
             tableImage.AddComponent<Image>();
             tableImage.name = ingredient.name;
             tableImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/gastronomy-set/png/" + ingredient.name);
@@ -199,7 +199,7 @@ public class LittleChef : MonoBehaviour
             // children removed.
             for (int i = 1; i < subItems.Length; i++)
             {
-                GameObject image = Instantiate(obj) as GameObject;
+                GameObject image = Instantiate(obj);
                 image.AddComponent<Image>();
                 image.name = subItems[i];
                 image.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/gastronomy-set/png/" + subItems[i]);
